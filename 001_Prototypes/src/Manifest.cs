@@ -96,12 +96,12 @@ namespace Prototypes
       }
       // The path is always relative to the current directory, so a name holding a full path would
       // be joined onto it.
-      string FullPath = Directory.GetCurrentDirectory() + "\\" + name;
+      string FullPath = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + name;
       doc.Save(FullPath);
     }
     public void Save(string fileName)
     {
-      string FullPath = Directory.GetCurrentDirectory() + "\\" + fileName;
+      string FullPath = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + fileName;
       doc.Save(FullPath);
     }
     public void Clear()  // wipes out all old refs, leaving empty doc

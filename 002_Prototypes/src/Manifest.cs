@@ -114,7 +114,7 @@ namespace Prototypes
       }
       else
       {
-        string path = Directory.GetCurrentDirectory() + "\\" + name;
+        string path = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + name;
         doc.Save(path);
       }
     }
@@ -124,7 +124,7 @@ namespace Prototypes
     public void Save(string fileName)
     {
       name = fileName;
-      string path = Directory.GetCurrentDirectory() + "\\" + fileName;
+      string path = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + fileName;
       doc.Save(path);
     }
 
