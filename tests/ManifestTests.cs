@@ -67,7 +67,6 @@ namespace Tests
       Assert.Empty(loaded.getRefs());
 
       M3 prg = new M3(T3.program);
-      prg.addRef(T3.module, "m.mod.xml");
       Assert.Empty(prg.getRefs(T3.source));
       Assert.Contains("DOM search error in getRefs(ManifestType type)", Output());
       M3 sys = new M3(T3.system);
