@@ -36,6 +36,10 @@ namespace Tests
       Assert.Equal(T1.module, loaded.Type());
       Assert.Equal(new[] { "n.mod.xml" }, loaded.getRefs(T1.module));
       Assert.Equal("a.cs a.txt", Join(new M1("m.mod.xml").getRefs()));
+      M1 full = new M1(Path.GetFullPath("m.mod.xml"));
+      full.addRef(T1.source, "b.cs");
+      full.Save();
+      Assert.Equal("a.cs b.cs a.txt", Join(new M1("m.mod.xml").getRefs()));
       loaded.Clear();
       Assert.Empty(loaded.getRefs());
 
@@ -63,6 +67,10 @@ namespace Tests
       M3 loaded = new M3("m.mod.xml");
       Assert.Equal(T3.module, loaded.Type());
       Assert.Equal("n.mod.xml a.cs a.txt", Join(loaded.getRefs()));
+      M3 full = new M3(Path.GetFullPath("m.mod.xml"));
+      full.addRef(T3.source, "b.cs");
+      full.Save();
+      Assert.Equal("n.mod.xml a.cs b.cs a.txt", Join(new M3("m.mod.xml").getRefs()));
       loaded.Clear();
       Assert.Empty(loaded.getRefs());
 

@@ -33,6 +33,8 @@ namespace Tests
       Assert.Equal(mod + " doc=DOC_test.1.txt", Refs("test1.1.mod.xml"));
       Assert.Equal(prg, Refs("test.1.prg.xml"));
       Assert.Equal(prg, Refs("test3.1.prg.xml"));
+      new P2::Prototypes.Manifest(Path.GetFullPath("test3.1.prg.xml")).Save();
+      Assert.Equal(prg, Refs("test3.1.prg.xml"));
       string more = mod + " src=scanner.2.cs src=manifest.2.cs doc=DOC_test.1.txt";
       Assert.Equal(more, Refs("test2.1.mod.xml"));
       Assert.Equal(more, Refs("test3.1.mod.xml"));

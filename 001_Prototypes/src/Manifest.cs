@@ -94,14 +94,13 @@ namespace Prototypes
         Console.Write("\n\n  Can't save as Manifest has no name");
         return;
       }
-      // The path is always relative to the current directory, so a name holding a full path would
-      // be joined onto it.
-      string FullPath = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + name;
+      // A relative name is taken from the current directory; a name holding a full path is kept.
+      string FullPath = Path.Combine(Directory.GetCurrentDirectory(), name);
       doc.Save(FullPath);
     }
     public void Save(string fileName)
     {
-      string FullPath = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + fileName;
+      string FullPath = Path.Combine(Directory.GetCurrentDirectory(), fileName);
       doc.Save(FullPath);
     }
     public void Clear()  // wipes out all old refs, leaving empty doc

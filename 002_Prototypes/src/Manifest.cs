@@ -114,7 +114,7 @@ namespace Prototypes
       }
       else
       {
-        string path = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + name;
+        string path = Path.Combine(Directory.GetCurrentDirectory(), name);
         doc.Save(path);
       }
     }
@@ -124,7 +124,7 @@ namespace Prototypes
     public void Save(string fileName)
     {
       name = fileName;
-      string path = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + fileName;
+      string path = Path.Combine(Directory.GetCurrentDirectory(), fileName);
       doc.Save(path);
     }
 

@@ -178,9 +178,9 @@ namespace Prototypes
         Console.Write("\n\n  Can't save as Manifest has no name");
         return;
       }
-      // The name is joined to the current directory with the directory separator. For example,
-      // "a.xml" becomes "<cwd>/a.xml", so the result depends on where the process is running.
-      string fullPath = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + name;
+      // A relative name is joined to the current directory. For example, "a.xml" becomes
+      // "<cwd>/a.xml", so the result depends on where the process is running. A full path is kept.
+      string fullPath = Path.Combine(Directory.GetCurrentDirectory(), name);
       doc.Save(fullPath);
     }
     public void Save(string fileName)
@@ -188,7 +188,7 @@ namespace Prototypes
       // The name is updated before saving, so later calls to Save() reuse this file name even if
       // this save throws.
       name = fileName;    // from now on, Save Manifest with this name
-      string fullPath = Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar + fileName;
+      string fullPath = Path.Combine(Directory.GetCurrentDirectory(), fileName);
       doc.Save(fullPath);
     }
     public void Clear()

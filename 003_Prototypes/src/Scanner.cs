@@ -105,6 +105,11 @@ namespace Prototypes
     {
       Console.Write("\n  Testing Scanner Module ");
       Console.Write("\n ========================\n");
+      if (args.Length == 0)
+      {
+        Console.Write("\n  Usage: give the manifest file to scan as the first argument\n\n");
+        return;
+      }
       Scanner scanner = new Scanner();
       // Using += on a null delegate field creates the delegate, so this works on a fresh Scanner.
       scanner.ManifestProcDelegate += ScanProc.proc;
