@@ -65,7 +65,6 @@ namespace Prototypes
         doc.XmlResolver = null;
         doc.Load(fileName);
         XmlElement root = doc.DocumentElement;
-        XmlNode node = root.FirstChild;
         name = fileName;
         // The root element name decides the kind; an unknown name gives ManifestType.error.
         type = StringToType(root.LocalName);
@@ -158,7 +157,6 @@ namespace Prototypes
     {
       string CollString = CollectionString(type);
       string ElemString = ElementString(type);
-      XmlElement root = doc.DocumentElement;
       XmlNodeList nodeList = doc.GetElementsByTagName(CollString);
       XmlElement newElem = doc.CreateElement(ElemString);
       // Appends to the last collection element of that tag. The type must have a collection

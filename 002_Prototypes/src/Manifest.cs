@@ -84,7 +84,6 @@ namespace Prototypes
         doc.XmlResolver = null;
         doc.Load(fileName);
         XmlElement root = doc.DocumentElement;
-        XmlNode child = root.FirstChild;
         name = fileName;
         type = StringToType(root.LocalName);
       }
@@ -226,7 +225,6 @@ namespace Prototypes
       string coll = CollectionString(type);
       string elem = ElementString(type);
 
-      XmlElement root = doc.DocumentElement;
       XmlNodeList refList = doc.GetElementsByTagName(coll);
       XmlElement docElem = doc.CreateElement(elem);
       refList.Item(refList.Count - 1).AppendChild(docElem);

@@ -152,7 +152,6 @@ namespace Prototypes
         doc.XmlResolver = null;
         doc.Load(fileName);
         XmlElement root = doc.DocumentElement;
-        XmlNode node = root.FirstChild;
         name = fileName;
         // The root element's tag decides the type. An unknown tag maps to error.
         type = Manifest.StringToType(root.LocalName);
@@ -265,7 +264,6 @@ namespace Prototypes
       // the lookup below cannot find a target.
       string collectionTag = CollectionString(type);
       string elementTag = ElementString(type);
-      XmlElement root = doc.DocumentElement;
       XmlNodeList list = doc.GetElementsByTagName(collectionTag);
       XmlElement child = doc.CreateElement(elementTag);
       // There must be at least one element with the collection tag. If there is none, Item(-1)
