@@ -228,8 +228,8 @@ namespace Prototypes
       XmlNodeList refList = doc.GetElementsByTagName(coll);
       XmlElement docElem = doc.CreateElement(elem);
       refList.Item(refList.Count - 1).AppendChild(docElem);
-      XmlText name = doc.CreateTextNode(fileName);
-      refList.Item(refList.Count - 1).LastChild.AppendChild(name);
+      XmlText text = doc.CreateTextNode(fileName);
+      refList.Item(refList.Count - 1).LastChild.AppendChild(text);
     }
 
     //----< return list of reference of specified type >------
