@@ -72,7 +72,7 @@ namespace Prototypes
           if (f.IndexOf(".xml") < 0)
           {
             if (ManifestProcDelegate != null)
-              ManifestProcDelegate(Manifest.ManifestType.file, f); ;
+              ManifestProcDelegate(Manifest.ManifestType.file, f);
           }
         }
         foreach (string f in refs)
